@@ -97,9 +97,7 @@ public class EventGenerator : MonoBehaviour
         {
             yield return new WaitForSeconds(disasterSpawnTime);
             house.SpawnDisaster(Disaster.HOLE);
-            // Int Random.Range(0, 1) is always 0, so this passes whenever disasterSpawnChance is
-            // above 0.
-            if(Random.Range(0,1) < disasterSpawnChance)
+            if(Random.Range(0f,1) < disasterSpawnChance)
             {
                 // The upper bound is exclusive, so the burst gives 0 to maxChunkSize extra
                 // breaches.
@@ -109,7 +107,7 @@ public class EventGenerator : MonoBehaviour
                     house.SpawnDisaster(Disaster.HOLE);
                 }
             }
-            if (Random.Range(0, 1) < disasterSpawnChance / 3)
+            if (Random.Range(0f, 1) < disasterSpawnChance / 3)
             {
                 // Always at least one fire; with maxChunkSize below 3 the range is empty and
                 // yields exactly 1.

@@ -77,9 +77,9 @@ public class FireBehavior : MonoBehaviour, IDisaster, IInteractable
             yield return new WaitForSeconds(fireSpreadTime);
             foreach (Direction dir in System.Enum.GetValues(typeof(Direction)))
             {
-                // Random.Range with ints returns 0 here, so the 0.75 test always passes and every
-                // intact neighbour catches fire. Rooms already broken are skipped.
-                if (room.neighbors[(int)dir] != null && !room.neighbors[ (int) dir].broken && Random.Range(0, 1) < .75f)
+                // Each intact neighbour catches fire with chance 0.75. Rooms already broken are
+                // skipped.
+                if (room.neighbors[(int)dir] != null && !room.neighbors[ (int) dir].broken && Random.Range(0f, 1) < .75f)
                 {
                     room.neighbors[(int)dir].AddDisaster(Disaster.FIRE);
                 }

@@ -31,7 +31,7 @@ public class UIGameOver : MonoBehaviour
     {
         // Clears the zoom flag, since it is static and would carry over into the reloaded scene.
         CntrlRoomCntrl.somethingZooming = false;
-        SceneManager.LoadScene(0);
+        SceneManager.LoadScene(1);
     }
 
     public void EndBtn()
