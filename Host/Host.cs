@@ -51,6 +51,7 @@ public class Host
                 input = () => Input.SetButtonDown(arg);
                 break;
             case "click":
+                // The buttons' handlers sit with a titleScreenHandler: the title's menu, Main's game-over panel.
                 input = () => Object.FindObjectOfType<titleScreenHandler>().gameObject.SendMessage(arg);
                 break;
             case "gamepad":
