@@ -113,11 +113,12 @@ public class Host
         var house = Object.FindObjectOfType<House>();
         var player = Object.FindObjectOfType<Player>();
         if (!house || !player) return status;
+        var score = Object.FindObjectOfType<ScoreManager>();
         var fix = Object.FindObjectOfType<UIFix>().progress;
         var panel = Object.FindObjectOfType<UIGameOver>();
         var pad = player.input.devices[0] as Gamepad;
         var block = new MaterialPropertyBlock();
-        return status + $" | score {Object.FindObjectOfType<ScoreManager>().score} | oxygen {house.oxygen:0.0}/{house.maxOxygen:0}"
+        return status + $" | score {score.score} | oxygen {house.oxygen:0.0}/{house.maxOxygen:0}"
             + " | rooms " + string.Join(" ", house.rooms.Select(r => r.gameObject.name + (r.broken ? "(broken)" : "")))
             + $" | player ({player.transform.position.x:0.00}, {player.transform.position.y:0.00}) facing {(player.spRend.transform.localScale.x < 0 ? "right" : "left")}"
             + $" in {(player.currRoom ? player.currRoom.gameObject.name : "none")} | {(player.dead ? "dead" : "alive")}"
@@ -127,7 +128,7 @@ public class Host
             + On(house.GetComponentsInChildren<TutorialButton>().Where(t => t.gameObject.activeInHierarchy).Select(t => t.gameObject.name + " prompt" + (t.animator.GetBool("gamepad") ? " (gamepad)" : "")))
             + On(house.GetComponentsInChildren<GlowReactor>().Where(g => { g.spRend.GetPropertyBlock(block); return block.GetFloat("_OutlineSize") > 0; }).Select(g => "glow"))
             + On(Object.FindObjectOfType<UIIndicatorManager>().GetComponentsInChildren<UIIndicator>().Select(i => i.pointingTo.gameObject.name + " " + i.text.text))
-            + On(Object.FindObjectOfType<ScoreManager>().target.GetComponentsInChildren<PointGainBoxBehavior>().Select(b => "+" + b.text.text))
+            + On(score.target.GetComponentsInChildren<PointGainBoxBehavior>().Select(b => "+" + b.text.text))
             + On(pad != null && pad.highFrequency > 0, $"rumble {pad?.lowFrequency:0.0}/{pad?.highFrequency:0.0}")
             + On(panel.animator.GetBool("gameOver"), $"game over, score {panel.scoreText.text}{(panel.GetComponent<CanvasGroup>().alpha == 1 ? "" : " (fading in)")}");
     }
