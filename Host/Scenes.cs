@@ -195,7 +195,9 @@ public static class Scenes
         disaster.layer = LayerMask.NameToLayer("Interactable");
         disaster.AddComponent<OxygenLeak>().lossPerSecond = 4;
         Box(disaster, 2, 2);
-        return Prompt(disaster.transform);
+        var prompt = Prompt(disaster.transform);
+        prompt.gameObject.SetActive(false);
+        return prompt;
     }
 
     static Asteroid Rock(string name, Disaster type, Transform prefabs)
@@ -206,12 +208,11 @@ public static class Scenes
         return rock;
     }
 
-    /// <summary>A prompt, left inactive until its script shows it.</summary>
+    /// <summary>A prompt, shown in the scene until its Start hides it; a disaster's is left inactive.</summary>
     static TutorialButton Prompt(Transform parent, string name = "interact")
     {
         var prompt = Obj(name, parent).AddComponent<TutorialButton>();
         prompt.animator = prompt.gameObject.AddComponent<Animator>();
-        prompt.gameObject.SetActive(false);
         return prompt;
     }
 

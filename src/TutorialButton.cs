@@ -11,6 +11,8 @@ public class TutorialButton : MonoBehaviour
     void Start()
     {
         playerInput = FindObjectOfType<PlayerInput>();
+        // Start runs only on an active object, so the flag is set to match before hiding it.
+        active = gameObject.activeSelf;
         SetActive(false);
     }
 

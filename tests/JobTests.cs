@@ -41,6 +41,7 @@ public class JobTests : Play
     {
         StartGame();
         var ladder = Find<Ladder>();
+        Assert.False(ladder.upTutorial.gameObject.activeSelf);
         WalkTo(ladder.transform.position.x - 2.2f);
         Assert.True(ladder.upTutorial.gameObject.activeSelf);
         Assert.False(ladder.downTutorial.gameObject.activeSelf);
