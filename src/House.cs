@@ -133,8 +133,8 @@ public class House : MonoBehaviour
         int num = Random.Range(0, dirs.Count);
         Direction dir = dirs[num];
         targetRoom = rooms[roomNum];
-        // Parented to the house; it joins rooms at once, so it can be chosen as a host before it
-        // has docked.
+        // Parented to the house; it joins rooms at once, but no room docks on it or on its spot
+        // before it has docked.
         Room room = Instantiate(inp, transform);
         rooms.Add(room);
         room.gameObject.name = "room" + rooms.Count;

@@ -36,6 +36,10 @@ public class Room : MonoBehaviour
     public Animator alarmAnimator;
     float roomLightIntensity;
     public GameObject leftBlocker, rightBlocker, topBlocker, bottomBlocker;
+    /// <summary>
+    /// Where the room docks while it is flying in; null once docked.
+    /// </summary>
+    public Vector3? dockingAt;
     // Start is called before the first frame update
     void Start()
     {
@@ -71,6 +75,7 @@ public class Room : MonoBehaviour
     public IEnumerator AnimRoom(Vector3 dest, Vector2 dir)
     {
         UIIndicator myIndicator = UIIndicatorManager.GetIndicatorTo(transform, IndicatorType.ROOM);
+        dockingAt = dest;
         // Exact vector equality ends the loop only because the overshoot check below snaps the
         // position onto dest.
         while(transform.position != dest)
@@ -85,6 +90,7 @@ public class Room : MonoBehaviour
             yield return null;
         }
         // Links happen only after docking, so a room in flight has no neighbours.
+        dockingAt = null;
         DetectNeighbors();
         PlayerCamera.Shake(0.5f, 0.6f);
         FindObjectOfType<Player>().Rumble(.5f, .8f, .7f);
@@ -104,12 +110,12 @@ public class Room : MonoBehaviour
     }
 
     /// <summary>
-    /// A side is free when no neighbour is linked and no Room-layer collider lies within 25 units,
-    /// which also covers rooms still flying in.
+    /// A side is free when no neighbour is linked, no Room-layer collider lies within 25 units and
+    /// no room is flying in to it; a room still flying in has no free side.
     /// </summary>
     public bool CanPlace(Direction dir)
     {
-        if (neighbors[(int)dir] != null)
+        if (neighbors[(int)dir] != null || dockingAt != null)
         {
             return false;
         }
@@ -138,7 +144,7 @@ public class Room : MonoBehaviour
         }
         RaycastHit2D directRay = Physics2D.Raycast(transform.position, direction, 25f, LayerMask.GetMask("Room"));
         detectorCollidor.enabled = true;
-        if (directRay.collider != null)
+        if (directRay.collider != null || FindObjectOfType<House>().rooms.Exists(r => r.dockingAt == transform.position + (Vector3)direction * width))
         {
             return false;
         }

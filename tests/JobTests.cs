@@ -301,5 +301,10 @@ public class JobTests : Play
         Assert.Equal(5, House.rooms.Count);
         Run("key asteroid", "wait 0.02");
         Assert.Equal(Disaster.HOLE, Find<Asteroid>().disasterType);
+        // Pressed again while rooms still fly in: each docks on a spot of its own on the grid.
+        Run("key add room", "key add room", "key add room", "wait 1");
+        var spots = House.rooms.Select(r => (Vector2)r.transform.position / Room.width).ToList();
+        Assert.All(spots, s => Assert.True(s == new Vector2(Mathf.RoundToInt(s.x), Mathf.RoundToInt(s.y))));
+        Assert.Equal(spots.Count, spots.Select(s => (Mathf.RoundToInt(s.x), Mathf.RoundToInt(s.y))).Distinct().Count());
     }
 }
