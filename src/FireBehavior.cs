@@ -50,8 +50,8 @@ public class FireBehavior : MonoBehaviour, IDisaster, IInteractable
         this.room = room;
     }
     /// <summary>
-    /// Any destruction, not only a finished repair, repairs the room, frees the player and adds the
-    /// fire score.
+    /// Any destruction, not only a finished repair, repairs the room and frees the player; only a
+    /// finished repair adds the fire score.
     /// </summary>
     void OnDestroy()
     {
@@ -63,10 +63,11 @@ public class FireBehavior : MonoBehaviour, IDisaster, IInteractable
         {
             player.lockX = false;
             player.lockY = false;
-            FindObjectOfType<ScoreManager>().addScore(ScoreType.REPAIR_FIRE);
+            if (repairProgress >= 1) FindObjectOfType<ScoreManager>().addScore(ScoreType.REPAIR_FIRE);
             player.animator.SetBool("extinguishing", false);
         }
-        Destroy(myIndicator.gameObject);
+        // Checked because the indicator may already be destroyed during scene teardown.
+        if (myIndicator) Destroy(myIndicator.gameObject);
     }
 
     public IEnumerator spreadFire()

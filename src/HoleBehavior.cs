@@ -56,7 +56,8 @@ public class HoleBehavior : MonoBehaviour, IInteractable, IDisaster
         interactTutorial.SetActive(playerColliding && !fixing);
     }
     /// <summary>
-    /// Runs on every destruction: restores the room, unlocks the player and scores the repair.
+    /// Runs on every destruction: restores the room and unlocks the player; only a finished repair
+    /// scores.
     /// </summary>
     void OnDestroy()
     {
@@ -68,7 +69,7 @@ public class HoleBehavior : MonoBehaviour, IInteractable, IDisaster
             player.lockX = false;
             player.lockY = false;
             player.repair.Stop();
-            FindObjectOfType<ScoreManager>().addScore(ScoreType.REPAIR_HOLE);
+            if (repairProgress >= 1) FindObjectOfType<ScoreManager>().addScore(ScoreType.REPAIR_HOLE);
             player.animator.SetBool("fixing", false);
         }
         // Checked because the indicator may already be destroyed during scene teardown.
