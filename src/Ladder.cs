@@ -33,9 +33,8 @@ public class Ladder : MonoBehaviour
     {
         if (!playerOnLadder)
         {
-            // Neighbor slot 2 is the room above and slot 3 the room below; a climb starts only if
-            // that room exists.
-            if (direction == LadderDirection.UP && player.currRoom.neighbors[2] || direction == LadderDirection.DOWN && player.currRoom.neighbors[3])
+            // A climb starts only if the room above or below exists.
+            if (direction == LadderDirection.UP && player.currRoom.neighbors[(int)Direction.UP] || direction == LadderDirection.DOWN && player.currRoom.neighbors[(int)Direction.DOWN])
             {
                 StartCoroutine(UseLadder(player, direction));
             }
@@ -48,9 +47,9 @@ public class Ladder : MonoBehaviour
 
         player.animator.SetBool("climbing", true);
 
-        // Up climbs 14.4 plus the 2 unit floor offset above the ladder, down lands 2 above it, so
-        // from y 0 up ends at 16.4 and down at 2.
-        Vector3 destination = new Vector3(transform.position.x - 2.2f, direction == LadderDirection.UP ? transform.position.y + 14.4f + floorHeight : transform.position.y + floorHeight);
+        // Up climbs a room height plus the 2 unit floor offset above the ladder, down lands 2 above
+        // it, so from y 0 up ends at 16.4 and down at 2.
+        Vector3 destination = new Vector3(transform.position.x - 2.2f, direction == LadderDirection.UP ? transform.position.y + Room.height + floorHeight : transform.position.y + floorHeight);
         // Snaps the player onto the ladder column before physics is turned off, so the climb is
         // purely vertical.
         player.transform.position = new Vector3(transform.position.x - 2.2f, player.transform.position.y);
@@ -89,8 +88,8 @@ public class Ladder : MonoBehaviour
     {
         // Prompts show only while touching this ladder and while the player's room sits below the
         // top of its climb range.
-        bool showText = playerColliding && player.currRoom.transform.position.y < transform.position.y + 14.4f;
-        upTutorial.SetActive(showText && player.currRoom.neighbors[2] != null);
-        downTutorial.SetActive(showText && player.currRoom.neighbors[3] != null);
+        bool showText = playerColliding && player.currRoom.transform.position.y < transform.position.y + Room.height;
+        upTutorial.SetActive(showText && player.currRoom.neighbors[(int)Direction.UP] != null);
+        downTutorial.SetActive(showText && player.currRoom.neighbors[(int)Direction.DOWN] != null);
     }
 }
