@@ -10,7 +10,7 @@ public class House : MonoBehaviour
     public float oxygen;
     public List<Room> rooms;
     public float maxOxygen;
-    public const int spwanDist = 5;
+    public const int spawnDist = 5;
     public static Vector2 RotateVector(Vector2 baseVector, float radians)
     {
         // Standard 2D rotation, counter-clockwise by the given angle.
@@ -140,25 +140,25 @@ public class House : MonoBehaviour
         room.gameObject.name = "room" + rooms.Count;
         if(dir == Direction.LEFT)
         {
-            // Starts spwanDist widths out (5 × 14.4 = 72 units) and flies in to sit one width from
-            // the host. Room.width is 14.4 too.
-            room.transform.position = targetRoom.transform.position + new Vector3(-14.4f * spwanDist, 0);
-            room.StartCoroutine(room.AnimRoom(targetRoom.transform.position + new Vector3(-14.4f * 1, 0), Vector2.right));
+            // Starts spawnDist widths out (5 × 14.4 = 72 units) and flies in to sit one width from
+            // the host.
+            room.transform.position = targetRoom.transform.position + new Vector3(-Room.width * spawnDist, 0);
+            room.StartCoroutine(room.AnimRoom(targetRoom.transform.position + new Vector3(-Room.width, 0), Vector2.right));
         }
         else if(dir == Direction.RIGHT)
         {
-            room.transform.position = targetRoom.transform.position + new Vector3(14.4f * spwanDist, 0);
-            room.StartCoroutine(room.AnimRoom(targetRoom.transform.position + new Vector3(14.4f * 1, 0), Vector2.left));
+            room.transform.position = targetRoom.transform.position + new Vector3(Room.width * spawnDist, 0);
+            room.StartCoroutine(room.AnimRoom(targetRoom.transform.position + new Vector3(Room.width, 0), Vector2.left));
         }
         else if (dir == Direction.UP)
         {
-            room.transform.position = targetRoom.transform.position + new Vector3(0, 14.4f * spwanDist);
-            room.StartCoroutine(room.AnimRoom(targetRoom.transform.position + new Vector3(0, 14.4f * 1), Vector2.down));
+            room.transform.position = targetRoom.transform.position + new Vector3(0, Room.height * spawnDist);
+            room.StartCoroutine(room.AnimRoom(targetRoom.transform.position + new Vector3(0, Room.height), Vector2.down));
         }
         else if (dir == Direction.DOWN)
         {
-            room.transform.position = targetRoom.transform.position + new Vector3(0, -14.4f * spwanDist);
-            room.StartCoroutine(room.AnimRoom(targetRoom.transform.position + new Vector3(0, -14.4f * 1), Vector2.up));
+            room.transform.position = targetRoom.transform.position + new Vector3(0, -Room.height * spawnDist);
+            room.StartCoroutine(room.AnimRoom(targetRoom.transform.position + new Vector3(0, -Room.height), Vector2.up));
         }
     }
     public AudioSource alarmSource;
