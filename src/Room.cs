@@ -103,9 +103,9 @@ public class Room : MonoBehaviour
 
     IEnumerable<Room> GetNeighbours()
     {
-        foreach (Room neigbout in neighbors)
+        foreach (Room neighbor in neighbors)
         {
-            yield return neigbout;
+            yield return neighbor;
         }
     }
 
