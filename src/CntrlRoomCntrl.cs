@@ -32,7 +32,7 @@ public class CntrlRoomCntrl : MonoBehaviour, IInteractable, IRoomPart
         cam = Camera.main;
         secondsRequired = 2;
         // height and unitsPerPixel are computed here but not read in this class.
-        height = secondsRequired * cam.orthographicSize;
+        height = 2 * cam.orthographicSize;
         unitsPerPixel = height / Screen.width;
         desiredHalfHeight = 40f;
     }
